@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class DragCorrector : MonoBehaviour {
+	public int dragTH;
+	public int baseTH = 6;
+	public int basePPI = 210;
+	
+	// Use this for initialization
+	void Start () {
+		EventSystem MyEventSystem;
+		// Integer maths: at 420 dpi, 6 * 420 / 210 = 12 px. If Screen.dpi is 0 the threshold
+		// becomes 0.
+		dragTH = baseTH * (int)Screen.dpi / basePPI;
+		MyEventSystem = GetComponent<UnityEngine.EventSystems.EventSystem>();
+		if (MyEventSystem)
+			MyEventSystem.pixelDragThreshold = dragTH;
+	}
+}
