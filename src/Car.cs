@@ -329,10 +329,11 @@ public class Car : MonoBehaviour
 				//e assegnamo il motore ruota dietro e ruota davanti
 				ruotaDietro.motor = motore;
 				ruotaFrontale.motor = motore;
+				ruotaDietro.useMotor = ruotaFrontale.useMotor = true;
 			}
 			
 			// The motor is switched off with no throttle or with both wheels off the ground, so
-			// the car coasts. Only Inizializza sets useMotor true again.
+			// the car coasts; a pressed pedal switches it on again above.
 			if((!Statici.retro && !Statici.avanti) || (!Statici.ruotaDietroATerra && !Statici.ruotaFrontaleATerra)) {
 				if(ruotaDietro.useMotor) {
 					ruotaDietro.useMotor = false;
