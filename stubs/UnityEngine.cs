@@ -227,7 +227,7 @@ namespace UnityEngine
             Time.deltaTime = seconds * Time.timeScale;
             List<MonoBehaviour> pending;
             while ((pending = Behaviours(false)).Count > 0)
-                foreach (MonoBehaviour b in pending)
+                foreach (MonoBehaviour b in pending.Where(b => b.gameObject.activeInHierarchy))
                 {
                     b.started = true;
                     Send(b, "Start");
