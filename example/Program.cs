@@ -66,7 +66,7 @@ public static class Commands
                     break;
             }
         }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+        catch (Exception e)
         {
             Console.WriteLine(e.Message + "\n" + Help);
         }

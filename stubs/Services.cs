@@ -37,12 +37,9 @@ namespace UnityEngine.SocialPlatforms
 {
     public class LocalUser
     {
-        public bool authenticated { get; private set; }
-
         // No Google account here: sign-in succeeds at once.
         public void Authenticate(Action<bool> callback)
         {
-            authenticated = true;
             callback(true);
         }
     }
@@ -54,7 +51,6 @@ namespace UnityEngine
     {
         /// <summary>What has been reported: "Achievement id" or "Score id", with its value.</summary>
         internal static readonly Dictionary<string, double> reported = new Dictionary<string, double>();
-        public static IReadOnlyDictionary<string, double> Reported => reported;
 
         public static LocalUser localUser { get; } = new LocalUser();
 

@@ -100,7 +100,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public bool CompareTag(string value) => gameObject.CompareTag(value);
         public T GetComponent<T>() => gameObject.GetComponent<T>();

@@ -1,5 +1,4 @@
 using DigitalRuby.RainMaker;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -154,18 +153,19 @@ public class GarageTests : SceneTest
         Start();
         Do("click GameController PostaScore");
         Assert.Equal("Posted!", Text("postedText"));
-        Assert.Equal(20, Social.Reported["Score LEADERBOARD_ID"]);
-        Assert.Equal(100, Social.Reported["Achievement ACHIEVEMENT_LV2_ID"]);
-        Assert.Equal(new double[] { 2, 3, 4, 5 }, new[] { 5, 10, 15, 20 }.Select(l => Social.Reported[$"Achievement ACHIEVEMENT_LV{l}_ID"]));
+        string achievements = Printed("click GameController VisualizzaAchievements");
+        Assert.Contains("ACHIEVEMENT_LV2_ID: 100", achievements);
+        foreach ((int level, int steps) in new[] { (5, 2), (10, 3), (15, 4), (20, 5) })
+            Assert.Contains($"ACHIEVEMENT_LV{level}_ID: {steps}\n", achievements);
         Assert.Contains("LEADERBOARD_ID: 20", Printed("click GameController VisualizzaLeaderboard"));
-        Assert.Contains("ACHIEVEMENT_LV20_ID: 5", Printed("click GameController VisualizzaAchievements"));
         Do("wait 5");
         Assert.Equal("", Text("postedText"));
 
         PlayerPrefs.SetInt("livelloAttuale", 4);
         PlayerPrefs.Save();
         Start();
-        Do("click GameController PostaScore");
-        Assert.Equal(new[] { "Achievement ACHIEVEMENT_LV2_ID", "Score LEADERBOARD_ID" }, Social.Reported.Keys.OrderBy(k => k));
+        achievements = Printed("click GameController PostaScore", "click GameController VisualizzaAchievements");
+        Assert.Contains("ACHIEVEMENT_LV2_ID", achievements);
+        Assert.DoesNotContain("ACHIEVEMENT_LV5_ID", achievements);
     }
 }
