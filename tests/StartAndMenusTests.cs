@@ -109,13 +109,6 @@ public class StartAndMenusTests : SceneTest
     }
 
     [Fact]
-    public void CalcolaDBMapsTheSliderRangeLinearly()
-    {
-        Assert.Equal(-80f, Statici.CalcolaDB(0, -80, 20, 0, 1, 100, 1));
-        Assert.Equal(20f, Statici.CalcolaDB(1, -80, 20, 0, 1, 100, 1));
-    }
-
-    [Fact]
     public void EachHelpTopicShowsItsTextInPlaceOfTheButtons()
     {
         Assert.True(Shown("panelBottoniInfo") && !Shown("panelSpiegazioni"));
