@@ -492,10 +492,10 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
     }
 
+    // Nothing rotates here: a rotation is only carried from one transform to another.
     public struct Quaternion
     {
-        public float x, y, z, w;
-        public static Quaternion identity => new Quaternion { w = 1 };
+        public static Quaternion identity => default;
     }
 
     public struct Bounds
