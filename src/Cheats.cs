@@ -83,11 +83,12 @@ public class Cheats : MonoBehaviour
 	//metodo che viene chiamato dal cheat button per assegnare le monete
 	//dove andiamo a ricavare la stringa scritta dall'utente e la analizziamo in int per trasformarla in moneta
 	public void SalvaMonete(string money){
-		// int.Parse throws on text that is not an integer, so the coins are not set and the panel
-		// stays open.
-		Debug.Log ("monete"+int.Parse(money));
+		// Text that is not an integer leaves the coins unset and the panel open.
+		int monete;
+		if (!int.TryParse(money, out monete)) return;
+		Debug.Log ("monete"+monete);
 		//chiamiamo il metodo per cambiare i soldi in gestoreGioco
-		gestoreGioco.ImpostaNumeroMoneteSoloXCheat(int.Parse(money));
+		gestoreGioco.ImpostaNumeroMoneteSoloXCheat(monete);
 		//e chiudiamo il pannello delle monete
 		if (pannelloCheatMonete.activeInHierarchy) {
 			pannelloCheatMonete.SetActive (false);

@@ -9,9 +9,8 @@ public class DragCorrector : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		EventSystem MyEventSystem;
-		// Integer maths: at 420 dpi, 6 * 420 / 210 = 12 px. If Screen.dpi is 0 the threshold
-		// becomes 0.
-		dragTH = baseTH * (int)Screen.dpi / basePPI;
+		// Integer maths: at 420 dpi, 6 * 420 / 210 = 12 px. An unknown dpi (0) counts as basePPI.
+		dragTH = baseTH * (Screen.dpi > 0 ? (int)Screen.dpi : basePPI) / basePPI;
 		MyEventSystem = GetComponent<UnityEngine.EventSystems.EventSystem>();
 		if (MyEventSystem)
 			MyEventSystem.pixelDragThreshold = dragTH;

@@ -37,18 +37,17 @@ public class GestoreAchievementsLeaderboard : MonoBehaviour {
 	}
 	
 	private void VerificaAutenticazioneSuGoogle(){
-		// The result arrives in this callback. If it has not arrived when the check below runs,
-		// the sign-in message is shown even when sign-in then succeeds.
+		// The result arrives in this callback, so the sign-in message is chosen there.
 		Social.localUser.Authenticate((bool success) => {
 			autenticazioneRiuscita = success;
-		});
 		
-		if (autenticazioneRiuscita) {
-			postedText.text = string.Empty;
-		} else {
-			postedText.text = "sign in on Google to watch and to post scores";
-			StartCoroutine (ResettaTextPosted ());
-		}
+			if (autenticazioneRiuscita) {
+				postedText.text = string.Empty;
+			} else {
+				postedText.text = "sign in on Google to watch and to post scores";
+				StartCoroutine (ResettaTextPosted ());
+			}
+		});
 	}
 	
 	public void PostaScore(){

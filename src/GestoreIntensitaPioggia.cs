@@ -35,10 +35,11 @@ public class GestoreIntensitaPioggia : MonoBehaviour
     }
 
     /// <summary>
-    /// Each call starts another loop, and loops that run together speed up the cycle.
+    /// Each call restarts the loop, so only one loop runs.
     /// </summary>
     public void InizializaIntensitaPioggia()
     {
+        StopAllCoroutines();
         StartCoroutine(Pioggia());
     }
 }

@@ -43,7 +43,7 @@ public class GestoreSfondi : MonoBehaviour {
             {
                 particlesAutunno.SetActive(true);
                 particlesInverno.SetActive(false);
-                // Autumn particles need their rain intensity reset each time they are switched on.
+                // Autumn particles need their rain intensity loop restarted each time they are switched on.
                 gestoreIntensitaPioggia = particlesAutunno.GetComponent<GestoreIntensitaPioggia>();
                 gestoreIntensitaPioggia.InizializaIntensitaPioggia();
             }

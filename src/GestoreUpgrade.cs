@@ -105,6 +105,7 @@ public class GestoreUpgrade : MonoBehaviour {
     public void RecuperaVolontaDiAggiungereLivello(bool aggiungi)
     {
         int upgradeCreditsPointsTemporaney = Statici.LivelloSingoloUpGrade;
+        possoAggiungere = false;
         // Reducing is offered whenever the level is above zero.
         if (!aggiungi && upgradeCreditsPointsTemporaney > 0)
         {            

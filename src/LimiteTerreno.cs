@@ -11,7 +11,7 @@ public class LimiteTerreno : MonoBehaviour {
     {
         if (coll.transform.CompareTag("Player") && gestorePickUpeLimite.limiteAttivo)
         {
-            Vector3 direction = transform.TransformDirection(transform.position);
+            Vector3 direction = transform.position;
             // Only leaving on the forward side counts, and clearing the flag makes each piece fire
             // once until rearmed.
             if (coll.transform.position.x > direction.x)

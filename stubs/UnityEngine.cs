@@ -136,6 +136,8 @@ namespace UnityEngine
         {
             if (routine != null) routine.stopped = true;
         }
+
+        public void StopAllCoroutines() => EngineLoop.StopCoroutines(this);
     }
 
     public class Transform : Component
@@ -163,9 +165,6 @@ namespace UnityEngine
         }
 
         public Transform FindChild(string childName) => children.FirstOrDefault(c => c.name == childName);
-
-        // Nothing rotates here, so a direction stays as it is.
-        public Vector3 TransformDirection(Vector3 direction) => direction;
     }
 
     public class YieldInstruction { }
@@ -296,6 +295,12 @@ namespace UnityEngine
                 c.wait = (c.routine.Current as WaitForSeconds)?.seconds ?? 0;
             else
                 c.stopped = true;
+        }
+
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            foreach (Coroutine c in coroutines)
+                if (c.owner == owner) c.stopped = true;
         }
 
         internal static void StopInactiveCoroutines()

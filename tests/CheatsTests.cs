@@ -12,7 +12,7 @@ public class CheatsTests : SceneTest
         Assert.False(Shown("pannelloCheatMonete"));
         Do("keys money");
         Assert.True(Shown("pannelloCheatMonete"));
-        Assert.Contains("FormatException", Printed("click GameController SalvaMonete abc"));
+        Do("click GameController SalvaMonete abc");
         Assert.Equal("Coins: 0", Coins);
         Assert.True(Shown("pannelloCheatMonete"));
         Do("click GameController SalvaMonete 12345");

@@ -46,6 +46,9 @@ public class GarageTests : SceneTest
     [Fact]
     public void LevelsStayWithinZeroAndTenAndTooFewCoinsLockTheGarage()
     {
+        // A raise that coins could pay, cancelled before the coins are gone, pays nothing later.
+        Do("click GameController SalvaMonete 5000", "click GameController RecuperaUpGrade 1", "click GameController RecuperaVolontaDiAggiungereLivello true",
+           "click GameController PannelloUpgradeOnOff false", "click GameController SalvaMonete 0");
         Do("click GameController RecuperaUpGrade 1", "click GameController RecuperaVolontaDiAggiungereLivello false");
         Assert.Contains("lower level", Text("descrizionePannelloUpgradeText"));
         Do("click GameController AggiungiLivelloUpGrade");
