@@ -320,7 +320,7 @@ public class Car : MonoBehaviour
 				//(infatti rad/sec = metri/sec / metri (dove velocita` è espressa in metri/sec, e raggioRuota la esprimo in metri)
 				omegaInRadSuSec = velocita / raggioRuota;
 				//esprimo la velocita in gradi/secondo che è quella che ci passa il motor per avanzare e non in radianti/secondo
-				omegaInGradSuSec = omegaInRadSuSec * 57.29578f;
+				omegaInGradSuSec = omegaInRadSuSec * Mathf.Rad2Deg;
 				
 				//assegniamo il parametro al motore e in genere viene usata la velocità angolare affinchè avanzi correttamente in senso
 				//avanti o in senso indietro
