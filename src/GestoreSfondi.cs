@@ -24,11 +24,11 @@ public class GestoreSfondi : MonoBehaviour {
         // Runs only when the season changed since the last call, so repeated calls are cheap.
         if (!Statici.nomeStagione.Equals(nomeStagioneTemporanea))
         {
-            Sprite one = imageSfondoGioco.sprite;
-            if (one != null)
+            Sprite sfondoPrecedente = imageSfondoGioco.sprite;
+            if (sfondoPrecedente != null)
             {
                 // The old sprite is unloaded before the new one is loaded.
-                Resources.UnloadAsset(one);
+                Resources.UnloadAsset(sfondoPrecedente);
             }            
 
             imageSfondoGioco.sprite = Resources.Load(Statici.nomeStagione + "/sfondo", typeof(Sprite)) as Sprite;
