@@ -11,10 +11,9 @@ public class LimiteTerreno : MonoBehaviour {
     {
         if (coll.transform.CompareTag("Player") && gestorePickUpeLimite.limiteAttivo)
         {
-            Vector3 direction = transform.position;
             // Only leaving on the forward side counts, and clearing the flag makes each piece fire
             // once until rearmed.
-            if (coll.transform.position.x > direction.x)
+            if (coll.transform.position.x > transform.position.x)
             {
                 gestorePickUpeLimite.limiteAttivo = false;
                 Statici.sonoAlLimiteTerreno = true;
