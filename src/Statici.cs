@@ -14,7 +14,7 @@ public class Statici : MonoBehaviour {
     /// <summary>
     /// A fresh game targets 200 m and counts 14 cars.
     /// </summary>
-    public static int livelloGomme, livelloMotore, livelloSospensioni, livelloBenzina, prezzoGomme, prezzoMotore, prezzoSospensioni, prezzoQuattroPerQuattro, prezzoSingoloUpGrade, prossimoObiettivo = 200, numeroAuto = 14, moneteRaccolteNelLivello;
+    public static int livelloGomme, livelloMotore, livelloSospensioni, livelloBenzina, prezzoGomme, prezzoMotore, prezzoSospensioni, prezzoBenzina, prezzoSingoloUpGrade, prossimoObiettivo = 200, numeroAuto = 14, moneteRaccolteNelLivello;
     static int livelloSingoloUpGrade;
     public static bool avanti, retro, ruotaFrontaleATerra, ruotaDietroATerra;
     static Statici me;
@@ -74,8 +74,8 @@ public class Statici : MonoBehaviour {
             case TipoUpgrade.fuel:
                 {
                     livelloBenzina = PlayerPrefs.GetInt("livello" + tipo + nomeCarScelta, 0);
-                    prezzoQuattroPerQuattro = (livelloBenzina + 1) * 5000;
-                    prezzoSingoloUpGrade = prezzoQuattroPerQuattro;
+                    prezzoBenzina = (livelloBenzina + 1) * 5000;
+                    prezzoSingoloUpGrade = prezzoBenzina;
                     LivelloSingoloUpGrade = livelloBenzina;
                     break;
                 }
@@ -104,7 +104,7 @@ public class Statici : MonoBehaviour {
         livelloSospensioni = PlayerPrefs.GetInt("livello" + TipoUpgrade.suspensions + nomeCarScelta, 0);
         prezzoSospensioni = (livelloSospensioni + 1) * 5000;
         livelloBenzina = PlayerPrefs.GetInt("livello" + TipoUpgrade.fuel + nomeCarScelta, 0);
-        prezzoQuattroPerQuattro = (livelloBenzina + 1) * 5000;
+        prezzoBenzina = (livelloBenzina + 1) * 5000;
     }
 
     /// <summary>
